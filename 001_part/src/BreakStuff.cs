@@ -7,12 +7,12 @@ public BreakableTypes breakableType;
 	public Renderer _renderer;
 	public BreakStuff[] otherToBreak;
 	public bool slowMotion;
-	private SurpriseBox surprise;
+	private SurpriseItem surprise;
 	private Component[] renderers;
 	private bool isBroken;
 	
 	public virtual void  Awake (  ){
-		surprise = gameObject.GetComponent(typeof(SurpriseBox)) as SurpriseBox;
+		surprise = gameObject.GetComponent(typeof(SurpriseItem)) as SurpriseItem;
 		if(_renderer == null) _renderer = renderer;
 		if(topNode == null) renderers = gameObject.GetComponentsInChildren(typeof(MeshRenderer));
 		else renderers = topNode.GetComponentsInChildren(typeof(MeshRenderer));

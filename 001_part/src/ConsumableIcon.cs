@@ -25,9 +25,9 @@ public class ConsumableIcon : MonoBehaviour {
 
 	
 	public void Click () {
-		// Offers a purchase only when the stored amount is below the definition's amount.
+		// Offers a purchase only when the stored amount is below the definition's maxAmount.
 		int amount = PlayerPrefs.GetInt(string.Empty + c[index].type);
-		if (amount < c[index].amount) {
+		if (amount < c[index].maxAmount) {
 			StartCoroutine(ConfirmBox.info.ShowBuy(index,ConfirmOptions.BuyConsumable));
 		}
 	}

@@ -22,6 +22,11 @@ public enum ConfirmDiags{
 	ResetSettings
 }
 
+public enum Direction{
+	Left,
+	Right
+}
+
 public enum ConfirmOptions{
 	QuitGame,
 	ResetLevels,
@@ -36,7 +41,8 @@ public enum ConfirmOptions{
 
 public enum Consumables{
 	Keys,
-	Lives 	
+	Lives,
+	Nothing
 }
 
 public enum GameTypes{
@@ -73,7 +79,9 @@ public enum Languages{
 public enum LevelMode{
 	Day,
 	Night,
-	Evening
+	Evening,
+	Elements,
+	Space
 }
 
 public enum MenuStates{

@@ -28,10 +28,11 @@ public class LevelIcon : MonoBehaviour {
 	
 	public void Click () {
 		if (locked) return;
-		// Loads scene 1 only if the target scene exists; nextIndex is stored either way.
+		// Loads the loading screen (scene 2) only if the target scene exists; nextIndex is stored
+		// either way.
 		if (Application.levelCount > index + LoadBuffer.info.indexOffset) {
 			LoadBuffer.info.chache = true;
-			Application.LoadLevel(1);
+			Application.LoadLevel(2);
 		}
 		LoadBuffer.info.nextIndex = index + LoadBuffer.info.indexOffset;
 		

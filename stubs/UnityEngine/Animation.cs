@@ -1,0 +1,228 @@
+// Stand-in for Unity's legacy animation: Animation, AnimationState, AnimationClip and their enums.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+
+    public class AnimationClip : Object
+    {
+        public float length { get; set; }
+        public WrapMode wrapMode { get; set; } = WrapMode.Default;
+
+        public AnimationClip() {}
+        public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+    }
+
+    public class AnimationState
+    {
+        internal Animation owner;
+        internal bool playing;
+
+        public string name { get; internal set; }
+        public AnimationClip clip { get; internal set; }
+        public float speed { get; set; } = 1f;
+        public float time { get; set; }
+        public WrapMode wrapMode { get; set; } = WrapMode.Default;
+        public int layer { get; set; }
+        public float weight { get; set; } = 1f;
+
+        public AnimationState() {}
+
+        public float length { get { return clip != null ? clip.length : 0f; } }
+
+        public float normalizedTime
+        {
+            get { return length > 0f ? time / length : 0f; }
+            set { time = value * length; }
+        }
+
+        public bool enabled
+        {
+            get { return playing; }
+            set { playing = value; }
+        }
+
+        internal WrapMode EffectiveWrapMode()
+        {
+            if (wrapMode != WrapMode.Default) return wrapMode;
+            if (clip != null && clip.wrapMode != WrapMode.Default) return clip.wrapMode;
+            if (owner != null && owner.wrapMode != WrapMode.Default) return owner.wrapMode;
+            return WrapMode.Once;
+        }
+
+        internal void Advance(float dt)
+        {
+            time += dt * speed;
+            float len = length;
+            switch (EffectiveWrapMode())
+            {
+                case WrapMode.Loop:
+                case WrapMode.PingPong:   // played as a plain loop
+                    if (len <= 0f) time = 0f;
+                    else if (time >= len || time < 0f) time = ((time % len) + len) % len;
+                    break;
+                case WrapMode.ClampForever:
+                    if (time > len) time = len;
+                    if (time < 0f) time = 0f;
+                    break;
+                default:   // Once, Clamp
+                    if ((speed >= 0f && time >= len) || (speed < 0f && time <= 0f)) { playing = false; time = 0f; }
+                    break;
+            }
+        }
+
+        internal AnimationState CopyFor(Animation newOwner)
+        {
+            var s = (AnimationState)MemberwiseClone();
+            s.owner = newOwner;
+            return s;
+        }
+    }
+
+    public class Animation : Behaviour
+    {
+        Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+        Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+        List<AnimationState> order = new List<AnimationState>();
+        AnimationClip defaultClip;
+
+        public bool playAutomatically { get; set; } = true;
+        public WrapMode wrapMode { get; set; } = WrapMode.Default;
+
+        public Animation() {}
+
+        public AnimationClip clip
+        {
+            get { return defaultClip; }
+            set { defaultClip = value; if (value != null) AddClip(value, value.name); }
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            if (clip == null || newName == null) return;
+            clips[newName] = clip;
+            AnimationState s;
+            if (states.TryGetValue(newName, out s)) s.clip = clip;
+        }
+
+        public AnimationClip GetClip(string name)
+        {
+            AnimationClip c;
+            return name != null && clips.TryGetValue(name, out c) ? c : null;
+        }
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                if (name == null) return null;
+                AnimationState s;
+                if (!states.TryGetValue(name, out s))
+                {
+                    s = new AnimationState { owner = this, name = name, clip = GetClip(name) };
+                    states[name] = s;
+                    order.Add(s);
+                }
+                return s;
+            }
+        }
+
+        // A state exists for a name that has a clip or was already looked up with the indexer.
+        AnimationState Find(string name)
+        {
+            if (name == null) return null;
+            return states.ContainsKey(name) || clips.ContainsKey(name) ? this[name] : null;
+        }
+
+        public bool isPlaying
+        {
+            get { foreach (var s in order) if (s.playing) return true; return false; }
+        }
+
+        public bool IsPlaying(string name)
+        {
+            AnimationState s;
+            return name != null && states.TryGetValue(name, out s) && s.playing;
+        }
+
+        public bool Play() { return Play(PlayMode.StopSameLayer); }
+        public bool Play(PlayMode mode) { return defaultClip != null && Play(defaultClip.name, mode); }
+        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+
+        public bool Play(string animation, PlayMode mode)
+        {
+            var s = Find(animation);
+            if (s == null) return false;
+            foreach (var o in order)
+                if (o != s && o.playing && (mode == PlayMode.StopAll || o.layer == s.layer)) StopState(o);
+            s.weight = 1f;
+            s.playing = true;
+            return true;
+        }
+
+        public void CrossFade(string animation) { Play(animation, PlayMode.StopSameLayer); }
+        public void CrossFade(string animation, float fadeLength) { Play(animation, PlayMode.StopSameLayer); }
+        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
+
+        public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
+        {
+            var s = Find(animation);
+            if (s == null) return;
+            s.weight = targetWeight;
+            if (targetWeight <= 0f) { if (s.playing) StopState(s); }
+            else s.playing = true;
+        }
+
+        // Stopping a state also rewinds it.
+        static void StopState(AnimationState s) { s.playing = false; s.time = 0f; }
+
+        public void Stop() { foreach (var s in order) StopState(s); }
+
+        public void Stop(string name)
+        {
+            AnimationState s;
+            if (name != null && states.TryGetValue(name, out s)) StopState(s);
+        }
+
+        public void Rewind() { foreach (var s in order) s.time = 0f; }
+
+        public void Rewind(string name)
+        {
+            AnimationState s;
+            if (name != null && states.TryGetValue(name, out s)) s.time = 0f;
+        }
+
+        public void Sample() {}
+
+        protected internal override void EngineAwake()
+        {
+            base.EngineAwake();
+            if (playAutomatically && defaultClip != null) Play();
+        }
+
+        protected internal override void EngineFrame()
+        {
+            base.EngineFrame();
+            float dt = Time.deltaTime;
+            foreach (var s in order.ToArray()) if (s.playing) s.Advance(dt);
+        }
+
+        protected internal override void EngineCloned()
+        {
+            base.EngineCloned();
+            clips = new Dictionary<string, AnimationClip>(clips);
+            var oldOrder = order;
+            states = new Dictionary<string, AnimationState>();
+            order = new List<AnimationState>();
+            foreach (var s in oldOrder)
+            {
+                var c = s.CopyFor(this);
+                states[c.name] = c;
+                order.Add(c);
+            }
+        }
+    }
+}
