@@ -95,7 +95,6 @@ namespace Holoville.HOTween
     {
         static readonly List<Tweener> tweens = new List<Tweener>();
         static bool overwrite;
-        static bool subscribed;
 
         public static void Init() {}
         public static void Init(bool permanentInstance, bool renameInstanceToCountTweens, bool allowEditorCallbacks) {}
@@ -110,7 +109,9 @@ namespace Holoville.HOTween
                 foreach (var old in tweens)
                     if (ReferenceEquals(old.target, target) && old.propertyName == propertyName) old.Kill();
             tweens.Add(tw);
-            if (!subscribed) { subscribed = true; UnityEngine.Engine.Tick += Tick; }
+            // Re-subscribing keeps exactly one handler, also after the host's Engine.Reset cleared the event.
+            UnityEngine.Engine.Tick -= Tick;
+            UnityEngine.Engine.Tick += Tick;
             return tw;
         }
 

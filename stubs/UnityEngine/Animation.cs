@@ -14,6 +14,38 @@ namespace UnityEngine
 
         public AnimationClip() {}
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+
+        // Curves move a transform's localPosition.x, .y or .z (the only properties animated here).
+        internal readonly List<KeyValuePair<string, AnimationCurve>> curves = new List<KeyValuePair<string, AnimationCurve>>();
+        public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+        {
+            curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + "|" + propertyName, curve));
+        }
+    }
+
+    public struct Keyframe
+    {
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+    }
+
+    public class AnimationCurve
+    {
+        public Keyframe[] keys;
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+        }
+        public float Evaluate(float time)
+        {
+            if (keys.Length == 0) return 0;
+            if (time <= keys[0].time) return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+                if (time <= keys[i].time)
+                    return Mathf.Lerp(keys[i - 1].value, keys[i].value, (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
+            return keys[keys.Length - 1].value;
+        }
     }
 
     public class AnimationState
@@ -208,6 +240,17 @@ namespace UnityEngine
             base.EngineFrame();
             float dt = Time.deltaTime;
             foreach (var s in order.ToArray()) if (s.playing) s.Advance(dt);
+            foreach (var s in order)
+                if (s.playing && s.clip != null)
+                    foreach (var c in s.clip.curves)
+                    {
+                        var parts = c.Key.Split('|');
+                        var t = parts[0] == "" ? transform : transform.Find(parts[0]);
+                        if (t == null || !parts[1].StartsWith("localPosition.")) continue;
+                        var p = t.localPosition;
+                        p["xyz".IndexOf(parts[1][14])] = c.Value.Evaluate(s.time);
+                        t.localPosition = p;
+                    }
         }
 
         protected internal override void EngineCloned()
