@@ -191,7 +191,7 @@ namespace UnityEngine
                     if (t1 > t2) { var s = t1; t1 = t2; t2 = s; }
                     if (t1 > near) { near = t1; entryAxis = a; }
                     far = Math.Min(far, t2);
-                    miss = near > far;
+                    miss = near > far || far <= 0;
                 }
                 if (miss || near >= hit.distance) continue;
                 var n = Vector3.zero;
