@@ -193,10 +193,10 @@ static class Level
         hud.energyBar = Pic("Energy", bar, 0, 0);
         hud.energyLimit = Pic("EnergyLimit", bar, 0, 0);
         hud.ouch = Icon("Ouch", ui, 0, 4);
-        hud.bonus = Icon("Bonus", ui, 0, 1.2f);
+        hud.bonus = Icon("Bonus", ui, 0, 4);
         hud.text = Shadowed("Bonus", hud.bonus);
         hud.textShadow = hud.bonus.Find("BonusShadow").GetComponent<TextMesh>();
-        hud.bonusB = Icon("BonusB", ui, 0, 0.5f);
+        hud.bonusB = Icon("BonusB", ui, 0, 4.5f);
         hud.textB = Shadowed("BonusB", hud.bonusB);
         hud.textShadowB = hud.bonusB.Find("BonusBShadow").GetComponent<TextMesh>();
         hud.coinsText = Txt("Coins", ui, -4.5f, 2.6f);

@@ -106,6 +106,7 @@ public class Item : MonoBehaviour {
 			GuiCoins.info.SpawnCoin(p,0.5f);
 			SoundFx.info.BigCoin();
 		} else if (ty == ItemType.Diamond){
+			GameStats.info.diamond = true;
 			GameStats.info.SetCoins(val);
 			HudControl.info.ShowText ("+" + (val * GameStats.info.multi),1.5f);
 			CharControl.info.AddEnergy(1);
