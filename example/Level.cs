@@ -411,7 +411,8 @@ static class Level
         var coins = Build.Obj("Coins", t);
         for (int i = 0; i < 5; i++) Pickup(ItemType.Coin, 4 + 2.5f * i, 0, parent: coins.transform);
         var big = Build.Obj("BigCoin", t);
-        Pickup(ItemType.BigCoin, 10, 0, 20, big.transform);
+        var window = Pickup(ItemType.BigCoin, 10, 0, 20, big.transform);
+        window.always = false; window.minDistance = new[] { 300 }; window.maxDistance = new[] { 0 };
         var side = Build.Obj("SideBarrel", t);
         Breakable(Solid("Barrel", 30, 1, L, 2, 2, 2, parent: side.transform), BreakableTypes.Barrel);
         Build.Obj("Dresser", t).Add<ChunkDresser>(d =>

@@ -10,6 +10,9 @@ public class EndlessTests : Session
     public void J14_TutorialTipsThenChunksPlacedAheadAndDistanceAchievements()
     {
         Do("wait 2.5", "tap Endless", "wait 9");
+        var bigCoins = Engine.Objects.Select(g => g.GetComponent<Item>()).Where(i => i != null && i.type == ItemType.BigCoin).ToList();
+        Assert.NotEmpty(bigCoins);
+        Assert.All(bigCoins, i => Assert.False(i.collider.enabled));
         Assert.Contains("TutText=Swipe up to jump", Do("show"));
         Assert.True(GameManager.info.pause);
         Do("tap TutCheck", "tap TutOk", "wait 1");

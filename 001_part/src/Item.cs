@@ -151,6 +151,7 @@ public class Item : MonoBehaviour {
 		thisTransform.localScale = startScale;
 		objRenderer.enabled = true;
 		_collider.enabled = true;
+		if (!ValidateItem()) Disable();
 	}
 	
 	
