@@ -249,8 +249,11 @@ static class Level
 
         var coin = Build.Obj("GuiCoin");
         coin.Visual();
-        hc.Add<GuiCoins>(g => { g.coinPrefab = Engine.AsAsset(coin).transform; g.target = hud.coinsText.transform; });
-        Txt("FloatNumber", ui, 0, -0.8f).gameObject.Add<FloatingNumber>();
+        hc.Add<GuiCoins>(g =>
+        {
+            g.coinPrefab = Engine.AsAsset(coin).transform; g.target = hud.coinsText.transform;
+            g.number = Txt("FloatNumber", hud.coinsText.transform, 0, -0.4f).gameObject.Add<FloatingNumber>();
+        });
         Anim(Pic("HitMarker", ui, 0, 4).gameObject, false, Clip("Hit", 0.5f)).gameObject.Add<gl>();
     }
 

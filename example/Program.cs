@@ -112,7 +112,7 @@ public static class Host
         var s = new StringBuilder();
         int scene = Application.loadedLevel;
         s.AppendFormat(CultureInfo.InvariantCulture, "== scene {0} ({1}), time {2:0.00}s\n", scene, sceneNames[scene], Time.time);
-        var texts = Engine.Objects.Select(g => g.GetComponent<TextMesh>()).Where(t => t != null && t.text != "" && InView(t.renderer));
+        var texts = Engine.Objects.Select(g => g.GetComponent<TextMesh>()).Where(t => t != null && t.text != "" && t.color.a > 0 && InView(t.renderer));
         s.Append("texts: ").Append(string.Join(" | ", texts.Select(t => t.name + "=" + t.text.Replace("\n", " ")))).Append('\n');
         var taps = Engine.Objects.Where(g => g.GetComponent<Collider>() is Collider c && c.enabled && !c.isTrigger && InView(g.GetComponent<Renderer>()) && ScreenPoint(g) != null);
         s.Append("tappable: ").Append(string.Join(" ", taps.Select(g => g.name + "[" + Look(g.GetComponent<Renderer>()) + "]"))).Append('\n');

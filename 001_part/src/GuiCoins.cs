@@ -9,6 +9,10 @@ using UnityEngine; using System.Collections; using System.Collections.Generic;
 	public Transform coinPrefab;
 	public Transform target;
 	public float flyTime = 0.4f;
+	/// <summary>
+	/// Floats the new coin count up from the counter when a coin arrives.
+	/// </summary>
+	public FloatingNumber number;
 
 	[System.NonSerialized]
 	public static GuiCoins info;
@@ -38,6 +42,7 @@ using UnityEngine; using System.Collections; using System.Collections.Generic;
 			yield return null;
 		}
 		coin.gameObject.SetActive(false);
+		if (number != null) StartCoroutine(number.Float(GameStats.info.coins));
 	}
 
 	Transform GetCoin () {
