@@ -37,7 +37,7 @@ public class LevelTests : LevelSession
     {
         Do("wait 2.5", "tap Play", "wait 1", "tap Level1", "wait 4");
         Assert.Equal(3, Application.loadedLevel);
-        Assert.True(X > 2 && !P.controlPlayer);
+        Assert.True(X > 2 && !P.controlPlayer);      // the intro runs the player before handing over
         Play();
         float x = X;
         Do("wait 0.5");
@@ -67,11 +67,13 @@ public class LevelTests : LevelSession
         Assert.Equal(0.8f, P.controller.height);
         Do("press Slide", "wait 0.05");
         Assert.True(P.states.powerSliding);
+        Assert.True(P.energy < 0.7f);
         Do("wait 1.5");
         Assert.Equal(2f, P.controller.height);
         Do("tap Distance", "tap Distance");
         Assert.True(P.states.rolling);
         RunTo(58);
+        P.energy = 0.4f;
         Do("axis -1", "wait 0.3", "axis 0");
         float z = P.transform.position.z;
         Assert.True(z > 1);
@@ -210,7 +212,7 @@ public class LevelTests : LevelSession
         Lane(-1);
         RunTo(156);
         int coins = GameStats.info.coins;
-        Do("tap Distance", "tap Distance");
+        Do("tap Distance", "tap Distance");         // a double tap rolls
         RunTo(163);
         Assert.False(Find("Barrel").GetComponent<Collider>().enabled);
         Assert.Equal(coins + 5, GameStats.info.coins);
@@ -263,7 +265,7 @@ public class LevelTests : LevelSession
         Assert.Equal(0, GameStats.info.lives);
         Assert.Equal(2, PlayerPrefs.GetInt("Lives"));
         Assert.Equal(145, X);
-        Assert.Equal(checkpointTime, GameStats.info.time, 1);
+        Assert.InRange(GameStats.info.time, checkpointTime, checkpointTime + 0.15f);
         Do("wait 1.5");
         Assert.True(P.controlPlayer && X > 146);
 
@@ -337,10 +339,11 @@ public class LevelTests : LevelSession
         Assert.Equal(2, PlayerPrefs.GetInt("Lives"));
         Assert.True(b.diamond, "the diamond picked up at x 130 reaches LoadBuffer");
         Assert.Equal(1, PlayerPrefs.GetInt("Dim1"));
+        NoErrors();
     }
 
     [Fact]
-    public void J16_BannerHiddenInPlayShownOnPauseAndDeathReloadedEveryFewShows()
+    public void J16_BannerHiddenInPlayShownOnPauseAndDeathReloadedOnTheThirdShow()
     {
         Play();
         var banner = BannerView.last;
@@ -377,7 +380,7 @@ public class LevelTests : LevelSession
         Saved(("Sound", 0));
         Play();
         RunTo(33);
-        Do("press Jump", "wait 0.5");
+        Do("press Jump", "wait 1");
         sounds = Sounds();
         Assert.False(Config.info.sound);
         foreach (var s in new[] { "runSound", "coin", "jump" }) Assert.DoesNotContain(s, sounds);

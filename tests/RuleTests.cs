@@ -113,8 +113,8 @@ public class RuleTests : LevelSession
             Saved();
             Play();
             RunTo(248);
-            Lane(1);
-            while (P.controller.isGrounded) Do("wait 0.01");
+            Lane(1);                                  // the right lane's ground ends at the gap, x 260
+            for (int i = 0; i < 200 && P.controller.isGrounded; i++) Do("wait 0.01");
             Do("wait " + delay, "press Jump");
             Assert.False(GameStats.info.playerDead);
             Assert.Equal(jumps, P.states.jumped);
