@@ -82,10 +82,6 @@ public class SoundFx : MonoBehaviour {
 
     AudioSource audioFuse;
 
-    float lastBreakTime = -1;
-
-    int breaksInFrame;
-
     public virtual void Awake() {
         info = this;
         audioItems = (AudioSource)gameObject.AddComponent(typeof(AudioSource));
@@ -198,19 +194,9 @@ public class SoundFx : MonoBehaviour {
         PlayClip(audioFx, levelDone);
     }
 
-    /// <summary>
-    /// Props broken in the same frame (linked props) are spread 0.05 s apart so their sounds do not
-    /// stack into one loud hit.
-    /// </summary>
     public virtual IEnumerator BreakStuff(BreakableTypes type) {
-        if (lastBreakTime == Time.time) {
-            breaksInFrame++;
-        } else {
-            breaksInFrame = 0;
-        }
-        lastBreakTime = Time.time;
-        yield return new WaitForSeconds(breaksInFrame * 0.05f);
         PlayClip(audioFx, breakSounds[(int)type]);
+        yield break;
     }
 
     public virtual void FadeOutAmbient(float t) {
