@@ -96,7 +96,6 @@ namespace Holoville.HOTween
         static readonly List<Tweener> tweens = new List<Tweener>();
         static bool overwrite;
 
-        public static void Init() {}
         public static void Init(bool permanentInstance, bool renameInstanceToCountTweens, bool allowEditorCallbacks) {}
 
         // The argument of the real library only controls its warnings; calling this turns the manager on.
@@ -113,22 +112,6 @@ namespace Holoville.HOTween
             UnityEngine.Engine.Tick -= Tick;
             UnityEngine.Engine.Tick += Tick;
             return tw;
-        }
-
-        public static int Kill()
-        {
-            int n = 0;
-            foreach (var t in tweens) if (!t.destroyed) { t.Kill(); n++; }
-            tweens.Clear();
-            return n;
-        }
-
-        public static int Kill(object target)
-        {
-            int n = 0;
-            foreach (var t in tweens) if (!t.destroyed && ReferenceEquals(t.target, target)) { t.Kill(); n++; }
-            tweens.RemoveAll(t => t.destroyed);
-            return n;
         }
 
         static void Tick()
