@@ -21,7 +21,8 @@
 //   180      all           ObstacleTrigger (OtherTrigger) -> Saw, Guillotine, Skeleton, Octopus, Mast, Barrels
 //   186      z=8           ActivateBarrel barrels on a deck off the course (RigidBodyStop, ProjectorRigid)
 //   188      right         Saw (blade sweeps z -4..-2: always on the right lane)
-//   194      left          Guillotine (blade up at y=4; drops to the lane after the trigger)
+//   194      left          Guillotine (blade up at y=4; drops to the lane after the trigger, the clip's events
+//                          speed it and play `blade`, then raise it again after holdTime, 3 s)
 //   200      right         Skeleton (appears 0.5 s after the trigger)
 //   200      z=-9          Octopus in the water (harmless)
 //   204      left          Mast (StartAnim: hidden until the trigger, then deadly)
@@ -36,7 +37,10 @@
 // Level 2 (Endless): StartGround chunk x -20..130 (never pooled), StartZone coins x 20-50, TutZone tips
 // at x 60 and 100 (first play only), sound triggers on at 40 / off at 120 (source at 80, z=-8);
 // chunks A (130..170) and B (170..210) placed, C and D pooled at z=-100; each chunk's trigger at its
-// x+20 removes the rearmost chunk and places one from the pool after the farthest.
+// x+20 removes the rearmost chunk and places one from the pool after the farthest. Each chunk (offsets from
+// its x): coins at 4-14 (variation Coins, with a ResetRepeter that hides the chunk's skeleton again) or a
+// BigCoin at 10 (variation BigCoin); the trigger at 20 also shows the skeleton at 30 on the right lane; a
+// side barrel at 30 on the left lane (70%) with a Parrot (SwitchAnim: flaps on its own in some showings).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -304,15 +308,13 @@ static class Level
         var guillotine = Build.Obj("Guillotine", null, 194, 0, L);
         var gBlade = Solid("Blade", 0, 4, 0, 1.5f, 1, 2, "Deadly", guillotine.transform);
         var down = MoveY("GuillotineDown", "Blade", 0, 4, 0.5f, 1);
+        down.AddEvent(new AnimationEvent { time = 0.2f, functionName = "Execute" });
+        down.AddEvent(new AnimationEvent { time = 0.5f, functionName = "Reset" });
         var up = MoveY("GuillotineUp", "Blade", 0, 1, 0.5f, 4);
         Anim(guillotine, false, down, up);
         guillotine.Add<Guillotine>(g => { g.downAnim = down; g.upAnim = up; g.blade = gBlade.GetComponent<Collider>(); });
 
-        var walk = Clip("walk", 1, WrapMode.Loop);
-        var skeleton = Solid("Skeleton", 200, 1, R, 1.5f, 2, 1.5f, "Deadly");
-        skeleton.Add<Rigidbody>(); skeleton.Add<ConstantForce>();
-        Anim(skeleton, false, walk);
-        skeleton.Add<Skeleton>(s => { s.walkAnim = walk; s._renderer = skeleton.GetComponent<Renderer>(); s.smokeOffset = Vector3.up; });
+        var skeleton = Skeleton(200, null);
 
         var octopus = Build.Obj("Octopus", null, 200, -1, -9);
         octopus.Add<SkinnedMeshRenderer>(r => r.sharedMaterial = Build.Mat("Octopus"));
@@ -410,20 +412,37 @@ static class Level
             k.chance = chance; k.lowest = 0; k.chunkOffsets.randomPlacement = false;
         });
         if (receiver == null) return c;
-        Zone("ChunkTrigger", len / 2, 0, 2, 12, parent: t).Add<OtherTrigger>().receivers = new[] { receiver };
+        var skeleton = Skeleton(30, t);
+        Zone("ChunkTrigger", len / 2, 0, 2, 12, parent: t).Add<OtherTrigger>().receivers = new[] { receiver, skeleton };
         var coins = Build.Obj("Coins", t);
+        coins.Add<ResetRepeter>().receivers = new[] { skeleton };
         for (int i = 0; i < 5; i++) Pickup(ItemType.Coin, 4 + 2.5f * i, 0, parent: coins.transform);
         var big = Build.Obj("BigCoin", t);
         var window = Pickup(ItemType.BigCoin, 10, 0, 20, big.transform);
         window.always = false; window.minDistance = new[] { 300 }; window.maxDistance = new[] { 0 };
         var side = Build.Obj("SideBarrel", t);
         Breakable(Solid("Barrel", 30, 1, L, 2, 2, 2, parent: side.transform), BreakableTypes.Barrel);
+        var parrot = Build.Obj("Parrot", side.transform, 30, 2.5f, L);
+        parrot.Visual();
+        parrot.Add<SwitchAnim>();
+        Anim(parrot, true, Clip("flap", 1, WrapMode.Loop));
         Build.Obj("Dresser", t).Add<ChunkDresser>(d =>
         {
             d.variationsA = new[] { coins.transform, big.transform };
             d.subChunks = new[] { new SubChunk { variations = new[] { side.transform }, chance = 70, exclude = new int[0] } };
         });
         return c;
+    }
+
+    // A hidden skeleton on the right lane; an OtherTrigger shows it, Reset hides it again.
+    static GameObject Skeleton(float x, Transform parent)
+    {
+        var walk = Clip("walk", 1, WrapMode.Loop);
+        var skeleton = Solid("Skeleton", x, 1, R, 1.5f, 2, 1.5f, "Deadly", parent);
+        skeleton.Add<Rigidbody>(); skeleton.Add<ConstantForce>();
+        Anim(skeleton, false, walk);
+        skeleton.Add<Skeleton>(s => { s.walkAnim = walk; s._renderer = skeleton.GetComponent<Renderer>(); s.smokeOffset = Vector3.up; });
+        return skeleton;
     }
 
     static Item Pickup(ItemType type, float x, float z, int points = 10, Transform parent = null)

@@ -24,7 +24,26 @@ public class EndlessTests : Session
         Assert.Equal(1, PlayerPrefs.GetInt("PlayedTutorial"));
         Assert.Null(Find("TutZone"));
 
-        Do("wait 45");
+        // Sampled each second: a chunk placed ahead with its Coins variation has its skeleton hidden again,
+        // and the parrots flap on their own in some showings only.
+        var seen = new System.Collections.Generic.HashSet<GameObject>();
+        int resets = 0;
+        var flaps = new System.Collections.Generic.HashSet<bool>();
+        for (int i = 0; i < 45; i++)
+        {
+            Do("wait 1");
+            foreach (var sk in Engine.Objects.Where(g => g.name == "Skeleton" && g.activeInHierarchy))
+                if (sk.transform.position.x > Player.position.x + 15 && sk.transform.parent.Find("Coins").gameObject.activeSelf)
+                {
+                    Assert.False(sk.GetComponent<Renderer>().enabled);
+                    if (seen.Contains(sk)) resets++;
+                }
+                else if (sk.GetComponent<Renderer>().enabled) seen.Add(sk);
+            foreach (var parrot in Engine.Objects.Where(g => g.name == "Parrot" && g.activeInHierarchy))
+                flaps.Add(parrot.GetComponent<Animation>().isPlaying);
+        }
+        Assert.True(resets > 0);
+        Assert.Equal(2, flaps.Count);
         var chunks = Engine.Objects.Select(g => g.GetComponent<Chunk>()).Where(c => c != null && c.name != "StartGround").ToList();
         Assert.True(chunks.Max(c => c.transform.position.x) > Player.position.x + 20);
         Assert.True(chunks.Count(c => c.transform.position.z == 0) >= 2);

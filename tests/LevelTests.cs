@@ -147,8 +147,10 @@ public class LevelTests : LevelSession
         Do("wait 0.6");
         Assert.True(Shown("Skeleton") && Find("Skeleton").GetComponent<Collider>().enabled);
         Assert.True(Find("Blade").transform.position.y < 1.5f);
+        Assert.Contains(" blade", Sounds());
         Assert.NotEqual(bladeZ, Find("SawBlade").transform.position.z);
-        RunTo(210);
+        Do("wait 3.5");
+        Assert.True(Find("Blade").transform.position.y > 3.9f && Find("Blade").GetComponent<Collider>().enabled);
         Assert.False(GameStats.info.playerDead);
         NoErrors();
     }
@@ -161,9 +163,12 @@ public class LevelTests : LevelSession
         Lane(1);
         RunTo(226);
         Assert.True(P.inCannon);
+        var fuse = Find("Cannon").GetComponent<Collider>();
+        Assert.False(fuse.enabled);
         Do("wait 0.8");
         Assert.True(P.transform.position.y > 2);
         RunTo(238);
+        Assert.True(fuse.enabled);
         for (int i = 0; i < 100 && !P.controller.isGrounded; i++) Do("wait 0.02");
         Assert.InRange(X, 238, 246);
         Assert.Equal(0, P.transform.position.z, 1);

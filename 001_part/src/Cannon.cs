@@ -12,6 +12,7 @@ public class Cannon : MonoBehaviour {
 	public virtual void  OnTriggerEnter ( Collider other  ){
 		
 		if(other.tag == "Player"){
+			StartCoroutine(BypassCollider());
 			StartCoroutine(CharControl.info.Cannon(power.y, power.x, delay, anim));
 			// The player is moved to the eject point after the launch coroutine starts; the
 			// coroutine gets power.y first, then power.x.

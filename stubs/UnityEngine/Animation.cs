@@ -1,4 +1,4 @@
-// Stand-in for Unity's legacy animation: Animation, AnimationState, AnimationClip and their enums.
+// Stand-in for Unity's legacy animation: Animation, AnimationState, AnimationClip, AnimationEvent and their enums.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -21,6 +21,16 @@ namespace UnityEngine
         {
             curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + "|" + propertyName, curve));
         }
+
+        // Each event sends its message to the animated object when a playing state's time passes it.
+        internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+    }
+
+    public class AnimationEvent
+    {
+        public float time { get; set; }
+        public string functionName { get; set; }
     }
 
     public struct Keyframe
@@ -87,7 +97,11 @@ namespace UnityEngine
 
         internal void Advance(float dt)
         {
+            float from = time;
             time += dt * speed;
+            if (clip != null)
+                foreach (var e in clip.events.ToArray())
+                    if (from < e.time && e.time <= time) owner.gameObject.SendMessage(e.functionName);
             float len = length;
             switch (EffectiveWrapMode())
             {
@@ -233,6 +247,13 @@ namespace UnityEngine
         {
             base.EngineAwake();
             if (playAutomatically && defaultClip != null) Play();
+        }
+
+        // Deactivating stops every state; each activation plays the default clip when playAutomatically is set.
+        protected internal override void EngineActive(bool active)
+        {
+            if (!active) Stop();
+            else if (playAutomatically && defaultClip != null) Play();
         }
 
         protected internal override void EngineFrame()

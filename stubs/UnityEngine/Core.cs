@@ -174,6 +174,7 @@ namespace UnityEngine
         protected internal virtual void EngineAwake() { }
         protected internal virtual void EngineFrame() { }
         protected internal virtual void EngineCloned() { }
+        protected internal virtual void EngineActive(bool active) { }
 
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }

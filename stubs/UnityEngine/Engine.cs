@@ -141,7 +141,8 @@ namespace UnityEngine
                 {
                     if (c.destroyed || !g.activeInHierarchy) continue;
                     if (!c.awakened) Wake(c);
-                    else if (c is MonoBehaviour mb && mb.enabled) Call(mb, "OnEnable");
+                    else if (c is MonoBehaviour mb) { if (mb.enabled) Call(mb, "OnEnable"); }
+                    else c.EngineActive(true);
                 }
         }
 
@@ -154,6 +155,7 @@ namespace UnityEngine
                         mb.StopAllCoroutines();
                         if (mb.awakened && mb.enabled) Call(mb, "OnDisable");
                     }
+                    else if (!c.destroyed && c.awakened) c.EngineActive(false);
         }
 
         static void Guard(Action a)
