@@ -6,7 +6,8 @@ using static Build;
 
 static class Menu
 {
-    // The lasting objects, each on its own object, then on to the menu.
+    // The lasting objects, each on its own object, then on to the menu. The menu loads before Music's first
+    // switch ends (0.5 s), so the menu's switch does not fade out against that switch's fade-in.
     public static void Boot()
     {
         Obj("Config").Add<Config>(c =>
@@ -34,7 +35,7 @@ static class Menu
         });
         var ad = Obj("AdMobBanner");
         ad.Add<AdMobBanner>(a => { a.showAds = true; a.text = ad.Add<GUIText>(); });
-        Obj("LoadScene").Add<LoadScene>(l => { l.index = 1; l.delay = 0.5f; });
+        Obj("LoadScene").Add<LoadScene>(l => { l.index = 1; l.delay = 0.25f; });
     }
 
     static MainMenu mainMenu;
@@ -199,6 +200,7 @@ static class Menu
                 u.label = Text("Price", go.transform, 0, -2.5f, "", -0.2f);
                 u.activeIcon = Mark(go.transform, "Worn", 0, 2.5f, "worn");
                 u.lockedColor = Color.gray;
+                u.lableLockedColor = Color.white; u.lableunlockedColor = Color.green; u.lableActiveColor = Color.yellow;
             }));
         });
         var consumables = Obj("ConsumableList", shop, 0, -107);

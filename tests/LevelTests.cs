@@ -331,6 +331,7 @@ public class LevelTests : LevelSession
         Do("wait 3");
         Assert.Equal(3, Application.loadedLevel);
         for (int i = 0; i < 100 && Application.loadedLevel != 1; i++) Do("wait 0.1");
+        Do("wait 0.1");
         Assert.Equal(1, Application.loadedLevel);
         Assert.Equal(MenuStates.Win, MainMenu.info.currentScreen);
         var b = LoadBuffer.info;
@@ -376,6 +377,7 @@ public class LevelTests : LevelSession
     public void J15_LevelSoundsAndTheRunLoopFollowTheSoundSetting()
     {
         Play();
+        Assert.False(Music.info.audioSource.volume > 0 || Music.info.audioSource.isPlaying);
         RunTo(33);
         Do("press Jump", "wait 1");
         var sounds = Sounds();

@@ -23,8 +23,10 @@ public class MenuTests : Session
     [Fact]
     public void J2_ButtonsSwipesAndEscapeMoveBetweenScreens()
     {
-        Do("wait 2.5", "tap Settings", "wait 1");
-        Assert.Contains("Title=Settings", Do("show"));
+        Do("wait 2.5", "show", "tap Settings", "wait 1");
+        var shown = Do("show");
+        Assert.Contains("Title=Settings", shown);
+        Assert.Contains("switch", shown);
         Do("swipe left", "wait 1");
         Assert.Equal(MenuStates.Main, MainMenu.info.currentScreen);
         Do("swipe left", "wait 1");
@@ -112,12 +114,14 @@ public class MenuTests : Session
         Do("wait 2.2", "tap Skip", "wait 3");
         Assert.Contains("Chest2[", Do("show"));
         Do("tap Chest1", "wait 0.5");
+        Assert.Contains("open treasure", Do("show"));
         Assert.Equal(0, PlayerPrefs.GetInt("Keys"));
         var chest = Find("Chest1").GetComponent<OpenTreasure>();
         bool gotCoins = CoinCounter.info.coins == chest.numberOfCoins && Text("Chest1Coins") != "";
         bool gotItem = PlayerPrefs.GetInt(chest.content.ToString()) == 1;
         Assert.True(chest.nothing || gotCoins || gotItem);
         Do("tap Chest2", "wait 0.5");
+        Assert.DoesNotContain("open treasure", Do("show"));
         Assert.Equal(0, PlayerPrefs.GetInt("Keys"));
         Assert.Equal("", Text("Chest2Coins"));
     }
@@ -126,10 +130,12 @@ public class MenuTests : Session
     public void J12_ShopBuysWearsAndTakesOffCosmeticsAndBuysConsumables()
     {
         Saved(("Coins", 160));
-        Do("wait 2.5", "tap Shop", "wait 1", "tap unlock0", "wait 0.2");
+        Assert.Contains("Price=$ 150", Do("wait 2.5", "tap Shop", "wait 1", "show"));
+        Do("tap unlock0", "wait 0.2");
         Assert.Contains("Question=Buy for $ 100?", Do("show"));
         Do("tap Yes", "wait 0.2");
         Assert.True(UnlockManager.info.unlocks[0].unlocked);
+        Assert.Contains("Price=Unlocked", Do("show"));
         Assert.Equal(60, CoinCounter.info.coins);
         Do("tap unlock0", "press Escape", "wait 1");
         Assert.Contains("worn: Hat", Do("show"));
@@ -185,7 +191,12 @@ public class MenuTests : Session
         Do("tap SoundToggle", "wait 0.1", "show", "tap SoundToggle");
         Assert.DoesNotContain("button", Do("show"));
         LastRun(0, 0, 0, false);
-        Assert.Contains("music Win", Do("wait 1", "show"));
+        var music = Music.info.audioSource;
+        Assert.Equal(1f, music.volume);
+        Do("wait 0.4");
+        Assert.False(music.volume > 0 || music.isPlaying);
+        Assert.Contains("music Win", Do("wait 0.6", "show"));
+        Assert.Equal(1f, music.volume);
     }
 
     [Fact]

@@ -47,6 +47,7 @@ public class OpenTreasure : MonoBehaviour {
         // A key is spent only while at least one is held.
         if (num > 0) {
             UnlockManager.info.SetConsumables(keysIndex, -1);
+            MenuSounds.info.OpenTreasure();
             image.enabled = true;
             if (nothing) {
                 puff.position = transform.position;

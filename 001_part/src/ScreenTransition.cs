@@ -44,6 +44,7 @@ public class ScreenTransition : MonoBehaviour {
         // Children with a Reset method, such as Turn, return to their start state. Children
         // without one cause no error.
         BroadcastMessage("Reset", SendMessageOptions.DontRequireReceiver);
+        if (switchSound) MenuSounds.info.SwitchScreen();
         if (dir == Direction.Left) {
             // Stopping first drops a clamped out-clip so it does not blend into the incoming clip.
             animation.Stop();
