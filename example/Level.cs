@@ -26,7 +26,7 @@
 //   200      right         Skeleton (appears 0.5 s after the trigger)
 //   200      z=-9          Octopus in the water (harmless)
 //   204      left          Mast (StartAnim: hidden until the trigger, then deadly)
-//   225      right         Cannon: waits 0.5 s, ejects from (227,1,0) onto the main lane, lands near x=241
+//   225      right         Cannon (its trigger off for its 0.5 s fuse and 0.5 s more): waits 0.5 s, ejects from (227,1,0) onto the main lane, lands near x=241
 //   225      left          SpringBoard: 1 s tension, launches along the left lane, lands near x=237
 //   256-258  main          JumpPad (AutoJump + JumpPad) launching over the gap, lands near x=269
 //   257-267  left          Balance beam over the gap (ride at speed 6; thrown off without steering)
