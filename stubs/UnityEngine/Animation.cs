@@ -100,7 +100,7 @@ namespace UnityEngine
             float from = time;
             time += dt * speed;
             if (clip != null)
-                foreach (var e in clip.events.ToArray())
+                foreach (var e in clip.events)
                     if (from < e.time && e.time <= time) owner.gameObject.SendMessage(e.functionName);
             float len = length;
             switch (EffectiveWrapMode())
