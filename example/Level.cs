@@ -21,8 +21,10 @@
 //   180      all           ObstacleTrigger (OtherTrigger) -> Saw, Guillotine, Skeleton, Octopus, Mast, Barrels
 //   186      z=8           ActivateBarrel barrels on a deck off the course (RigidBodyStop, ProjectorRigid)
 //   188      right         Saw (blade sweeps z -4..-2: always on the right lane)
-//   194      left          Guillotine (blade up at y=4; drops to the lane after the trigger, the clip's events
-//                          speed it and play `blade`, then raise it again after holdTime, 3 s)
+//   194      left          Guillotine (blade up at y=4; its down clip holds it 0.9 s after the trigger, then
+//                          Execute plays `blade` and drops it to the lane by about x 190; the clip's end, 0.9 s
+//                          later, switches its collider off for holdTime, 3 s, then it rises: a strafe to
+//                          the left lane after the trigger dies at its face, x 192.75)
 //   200      right         Skeleton (appears 0.5 s after the trigger)
 //   200      z=-9          Octopus in the water (harmless)
 //   204      left          Mast (StartAnim: hidden until the trigger, then deadly)
@@ -307,9 +309,9 @@ static class Level
 
         var guillotine = Build.Obj("Guillotine", null, 194, 0, L);
         var gBlade = Solid("Blade", 0, 4, 0, 1.5f, 1, 2, "Deadly", guillotine.transform);
-        var down = MoveY("GuillotineDown", "Blade", 0, 4, 0.5f, 1);
-        down.AddEvent(new AnimationEvent { time = 0.2f, functionName = "Execute" });
-        down.AddEvent(new AnimationEvent { time = 0.5f, functionName = "Reset" });
+        var down = MoveY("GuillotineDown", "Blade", 0, 4, 0.9f, 4, 1.2f, 1, 2.25f, 1);
+        down.AddEvent(new AnimationEvent { time = 0.9f, functionName = "Execute" });
+        down.AddEvent(new AnimationEvent { time = 2.25f, functionName = "Reset" });
         var up = MoveY("GuillotineUp", "Blade", 0, 1, 0.5f, 4);
         Anim(guillotine, false, down, up);
         guillotine.Add<Guillotine>(g => { g.downAnim = down; g.upAnim = up; g.blade = gBlade.GetComponent<Collider>(); });

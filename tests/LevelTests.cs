@@ -146,12 +146,23 @@ public class LevelTests : LevelSession
         float bladeZ = Find("SawBlade").transform.position.z;
         Do("wait 0.6");
         Assert.True(Shown("Skeleton") && Find("Skeleton").GetComponent<Collider>().enabled);
+        Assert.True(Find("Blade").transform.position.y > 3.9f);
+        Assert.NotEqual(bladeZ, Find("SawBlade").transform.position.z);
+        RunTo(196);
         Assert.True(Find("Blade").transform.position.y < 1.5f);
         Assert.Contains(" blade", Sounds());
-        Assert.NotEqual(bladeZ, Find("SawBlade").transform.position.z);
-        Do("wait 3.5");
+        Do("wait 4");
         Assert.True(Find("Blade").transform.position.y > 3.9f && Find("Blade").GetComponent<Collider>().enabled);
         Assert.False(GameStats.info.playerDead);
+
+        Saved();
+        Play();
+        RunTo(180);
+        Lane(-1);
+        RunTo(200);
+        Assert.True(GameStats.info.playerDead);
+        Assert.InRange(X, 192, 193.3f);
+        Assert.EndsWith(" blade die", Sounds());
         NoErrors();
     }
 
