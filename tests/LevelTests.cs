@@ -55,6 +55,19 @@ public class LevelTests : LevelSession
         Assert.True(P.states.jumpedTwice);
         Assert.Equal(1f, P.controller.height);
         Assert.True(P.transform.position.y > y);
+
+        // Under a low roof, a slam slide and a double jump in one frame: the jump waits for the space above.
+        Do("wait 1");
+        var roof = new GameObject("Roof");
+        roof.transform.position = new Vector3(X + 10, 2.7f, 0);
+        ((BoxCollider)roof.AddComponent(typeof(BoxCollider))).size = new Vector3(14, 1, 12);
+        RunTo(X + 6);
+        Do("press Jump", "wait 0.1");
+        y = P.transform.position.y;
+        while (P.transform.position.y >= y) Do("wait 0.02");
+        y = P.transform.position.y;
+        Do("press Slide", "press Jump", "wait 0.06");
+        Assert.True(P.transform.position.y < y && P.states.sliding);
         NoErrors();
     }
 
@@ -217,6 +230,26 @@ public class LevelTests : LevelSession
         Do("wait 2");
         Assert.False(P.balanceMode);
         Assert.True(GameStats.info.playerDead);
+
+        // A short track just before the beam: the beam is entered before the track is left, and the
+        // jump off the beam still ends the ride.
+        Saved();
+        Play();
+        var track = new GameObject("Track");
+        track.transform.position = new Vector3(256, 0, 3);
+        var box = (BoxCollider)track.AddComponent(typeof(BoxCollider));
+        box.size = new Vector3(4, 3, 2); box.center = new Vector3(0, 1.5f, 0); box.isTrigger = true;
+        var b = (Balance)track.AddComponent(typeof(Balance));
+        b.speed = 6;
+        b.start = new GameObject("TrackStart").transform; b.start.position = new Vector3(254, 0, 3);
+        b.slider = new GameObject("TrackSlider").transform; b.slider.position = b.start.position;
+        b.end = new GameObject("TrackEnd").transform; b.end.position = new Vector3(259, 0, 3);
+        RunTo(214);
+        Lane(-1);
+        RunTo(259);
+        Assert.True(P.balanceMode);
+        Do("press Jump", "wait 0.1");
+        Assert.True(!P.balanceMode && P.transform.position.y > 0.3f);
         NoErrors();
     }
 
@@ -241,12 +274,17 @@ public class LevelTests : LevelSession
 
         Saved();
         Play();
+        var explosive = Find("Explosive").GetComponent<BreakStuff>();
+        var barrel = Find("Barrel").GetComponent<BreakStuff>();
+        explosive.otherToBreak = new[] { barrel };          // props linked both ways break together once
+        barrel.otherToBreak = new[] { explosive };
         RunTo(150);
         Lane(1);
         RunTo(162);
         Assert.True(GameStats.info.playerDead);
         Assert.Contains("explode", Sounds());
         Assert.False(Find("Explosive").GetComponent<Collider>().enabled);
+        Assert.False(Find("Barrel").GetComponent<Collider>().enabled);
         NoErrors();
     }
 

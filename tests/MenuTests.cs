@@ -23,7 +23,8 @@ public class MenuTests : Session
     [Fact]
     public void J2_ButtonsSwipesAndEscapeMoveBetweenScreens()
     {
-        Do("wait 2.5", "show", "tap Settings", "wait 1");
+        Assert.Contains("sounds: music Main music Main switch\n", Do("wait 2.5", "show"));   // the first screen comes in once
+        Do("tap Settings", "wait 1");
         var shown = Do("show");
         Assert.Contains("Title=Settings", shown);
         Assert.Contains("switch", shown);
@@ -144,6 +145,11 @@ public class MenuTests : Session
         Do("tap Shop", "wait 1", "tap consumable0", "wait 0.2", "tap Yes", "wait 0.2");
         Assert.Equal(1, PlayerPrefs.GetInt("Keys"));
         Assert.Equal(10, CoinCounter.info.coins);
+
+        // A live piece whose unlock the manager does not define stays as it is.
+        Object.Instantiate(Find("Hat")).GetComponent<Unlock>().type = Unlocks.EyePatch;
+        Do("wait 0.1");
+        NoErrors();
     }
 
     [Fact]

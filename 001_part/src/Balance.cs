@@ -88,13 +88,13 @@ public class Balance : MonoBehaviour {
 				CharControl.info.balancePoint = null;
 				CharControl.info.balanceMode = false;
 				CharControl.info.accDamp = 0;
+				CharControl.info.balanceScript = null;
 			}
 			go = false;
 			blend = 0;
 			// start is moved during a ride, so it is restored from startBuffer for the next entry.
 			slider.position = startBuffer;
 			start.position = startBuffer;
-			CharControl.info.balanceScript = null;
 		}
 	}
 	

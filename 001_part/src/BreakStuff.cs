@@ -25,6 +25,8 @@ public BreakableTypes breakableType;
 		// Props above the unlocked destruction level stay intact unless forced; linked props are
 		// always forced.
 		if(GameStats.info.playerUnlocks.destructionLevel < (int)breakableType && forceBreak==false && isBroken==false) return false;
+		// Set before the linked props break, so links pointing back here return at once.
+		isBroken = true;
 		if(otherToBreak.Length > 0){
 			foreach(BreakStuff b in otherToBreak){
 				if(b != null) b.Break(b.transform.position, true);
@@ -42,8 +44,6 @@ public BreakableTypes breakableType;
 			r.enabled = false;
 		if(_renderer != null) _renderer.enabled = false;
 		if(surprise != null) surprise.Surprise(p);
-		// Set after the linked props break, so links pointing back here may run this again once.
-		isBroken = true;
 		
 		GameStats.info.SetMulti(1);
 		HudControl.info.ShowMulti();

@@ -483,7 +483,10 @@ public class CharControl : MonoBehaviour
         // the space above clears.
         if (states.sliding || states.powerSliding)
             if (somethingAbove)
+            {
                 StartCoroutine(LateJump());
+                return;
+            }
 
         SoundFx.info.StopSlide();
 
@@ -535,8 +538,8 @@ public class CharControl : MonoBehaviour
         float t = 0;
         bool jumped = false;
 
-        // Retries for at most attr.lateJumpTime; the lateJump flag is released on success or after
-        // 0.6 s so later attempts can start again.
+        // Retries for at most attr.lateJumpTime; the lateJump flag is released on success, after
+        // 0.6 s or when the retries end, so later attempts can start again.
         while (!(t >= attr.lateJumpTime) && !jumped)
         {
             if (!somethingAbove)
@@ -553,6 +556,7 @@ public class CharControl : MonoBehaviour
 
             yield return null;
         }
+        lateJump = false;
     }
     public virtual IEnumerator Slide()
     {

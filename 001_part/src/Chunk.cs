@@ -84,7 +84,7 @@ public class Chunk : MonoBehaviour
         }
         if (chunkOffsets.objToShiftInZ != null)
         {
-            chunkOffsets.objToShiftInZ.position = new Vector3(chunkOffsets.objToShiftInZ.position.x, chunkOffsets.objToShiftInZ.position.y, newPosition.z + UnityEngine.Random.Range(chunkOffsets.minZ, chunkOffsets.maxZ));
+            chunkOffsets.objToShiftInZ.position = new Vector3(chunkOffsets.objToShiftInZ.position.x, chunkOffsets.objToShiftInZ.position.y, newPosition.z + UnityEngine.Random.Range(-chunkOffsets.minZ, chunkOffsets.maxZ));
         }
         gameObject.SetActive(true);
     }

@@ -124,6 +124,7 @@ public class GameStats : MonoBehaviour {
     public virtual void ResetTimer()
     {
         startTime = Time.time;
+        time = 0;
     }
 
     /// <summary>

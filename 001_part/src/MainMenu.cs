@@ -34,8 +34,7 @@ public class MainMenu : MonoBehaviour {
 
 	
 	public void Update () {
-		// Starts the intro; ShowScreen sets start false only after 0.5 s, so each frame until then
-		// starts another coroutine and ScreenIn can arrive several times.
+		// Starts the intro once; ShowScreen clears start before its 0.5 s wait.
 		if (start) StartCoroutine(ShowScreen());
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			// Escape is ignored on the win screen; on others it returns to main, and on main asks
@@ -62,8 +61,10 @@ public class MainMenu : MonoBehaviour {
 	
 	public IEnumerator ShowScreen () {
 		confirmQuit = false;
-		if (start) yield return new WaitForSeconds(0.5f);
-		start = false;
+		if (start) {
+			start = false;
+			yield return new WaitForSeconds(0.5f);
+		}
 		screens[(int) currentScreen].SendMessage("ScreenIn", Direction.Left, SendMessageOptions.DontRequireReceiver);
 	}
 

@@ -24,7 +24,7 @@ public class Unlock : MonoBehaviour
     public virtual void LateUpdate()
     {
         // liveUpdate re-reads the unlock state every frame so cosmetics switch without reloading.
-        if (liveUpdate)
+        if (liveUpdate && index != -1)
         {
             if (UnlockManager.info.unlocks[index].unlocked && UnlockManager.info.unlocks[index].isActive)
             {
