@@ -64,7 +64,7 @@ public class LevelTests : LevelSession
         RunTo(X + 6);
         Do("press Jump", "wait 0.1");
         y = P.transform.position.y;
-        while (P.transform.position.y >= y) Do("wait 0.02");
+        for (int i = 0; i < 50 && P.transform.position.y >= y; i++) Do("wait 0.02");
         y = P.transform.position.y;
         Do("press Slide", "press Jump", "wait 0.06");
         Assert.True(P.transform.position.y < y && P.states.sliding);
