@@ -7,7 +7,7 @@ public class EndlessTests : Session
     static Transform Player { get { return CharControl.info.transform; } }
 
     [Fact]
-    public void J14_TutorialTipsThenChunksPlacedAheadAndDistanceAchievements()
+    public void TutorialTipsThenChunksPlacedAheadAndDistanceAchievements()
     {
         Do("wait 2.5", "tap Endless", "wait 9");
         var bigCoins = Engine.Objects.Select(g => g.GetComponent<Item>()).Where(i => i != null && i.type == ItemType.BigCoin).ToList();
@@ -68,21 +68,21 @@ public class EndlessTests : Session
     {
         Saved(("PlayedTutorial", 1), ("BestScore", 200));
         Do("wait 2.5", "tap Endless", "wait 3");
-        Assert.True((int)LevelSettings.info.levelMode < 3);
+        Assert.True(LevelSettings.info.levelMode < LevelMode.Elements);
         bool seen = false;
         for (int i = 0; i < 8 && !seen; i++)
         {
             Saved(("PlayedTutorial", 1), ("BestScore", 201));
             Do("wait 2.5", "tap Endless", "wait 3");
             int mode = (int)LevelSettings.info.levelMode;
-            seen = mode >= 3;
+            seen = mode >= (int)LevelMode.Elements;
             Assert.Equal("ocean" + mode, Find("Ocean").GetComponent<Renderer>().material.name.Replace(" (Instance)", ""));
         }
         Assert.True(seen);
     }
 
     [Fact]
-    public void J15_ProximitySoundPlaysBetweenItsAudioTriggers()
+    public void ProximitySoundPlaysBetweenItsAudioTriggers()
     {
         Saved(("PlayedTutorial", 1));
         Do("wait 2.5", "tap Endless", "wait 4", "show");

@@ -33,7 +33,7 @@ public abstract class LevelSession : Session
 public class LevelTests : LevelSession
 {
     [Fact]
-    public void J4_IntroThenRunSprintJumpAndDoubleJump()
+    public void IntroThenRunSprintJumpAndDoubleJump()
     {
         Do("wait 2.5", "tap Play", "wait 1", "tap Level1", "wait 4");
         Assert.Equal(3, Application.loadedLevel);
@@ -72,7 +72,7 @@ public class LevelTests : LevelSession
     }
 
     [Fact]
-    public void J4_SlidePowerSlideRollStrafeHudAndCamera()
+    public void SlidePowerSlideRollStrafeHudAndCamera()
     {
         Play();
         Do("press Slide", "wait 0.1");
@@ -108,7 +108,7 @@ public class LevelTests : LevelSession
     }
 
     [Fact]
-    public void J5_PickupsAlongTheMainLane()
+    public void PickupsAlongTheMainLane()
     {
         Play();
         RunTo(51);
@@ -141,7 +141,7 @@ public class LevelTests : LevelSession
     }
 
     [Fact]
-    public void J6_TheObstacleTriggerStartsTheObstacles()
+    public void TheObstacleTriggerStartsTheObstacles()
     {
         Play();
         RunTo(177);
@@ -180,7 +180,7 @@ public class LevelTests : LevelSession
     }
 
     [Fact]
-    public void J6_CannonJumpPadAndBoostCarryThePlayer()
+    public void CannonJumpPadAndBoostCarryThePlayer()
     {
         Play();
         RunTo(214);
@@ -209,7 +209,7 @@ public class LevelTests : LevelSession
     }
 
     [Fact]
-    public void J6_SpringBoardLaunchesOntoTheBalanceBeam()
+    public void SpringBoardLaunchesOntoTheBalanceBeam()
     {
         Play();
         RunTo(214);
@@ -254,7 +254,7 @@ public class LevelTests : LevelSession
     }
 
     [Fact]
-    public void J6_RollBreaksTheBarrelTheCrateStopsAndTheExplosiveKills()
+    public void RollBreaksTheBarrelTheCrateStopsAndTheExplosiveKills()
     {
         Play();
         RunTo(150);
@@ -289,7 +289,7 @@ public class LevelTests : LevelSession
     }
 
     [Fact]
-    public void J7_DeathLivesAndRespawnAtTheCheckpoint()
+    public void DeathLivesAndRespawnAtTheCheckpoint()
     {
         Saved(("Lives", 2));
         Play();
@@ -337,7 +337,7 @@ public class LevelTests : LevelSession
     }
 
     [Fact]
-    public void J8_PauseResumeRestartMenuAndQuit()
+    public void PauseResumeRestartMenuAndQuit()
     {
         Play();
         Do("wait 2.1", "press Escape");
@@ -372,7 +372,7 @@ public class LevelTests : LevelSession
     }
 
     [Fact]
-    public void J9_TheEndSavesProgressAndOpensTheWinScreen()
+    public void TheEndSavesProgressAndOpensTheWinScreen()
     {
         Saved(("Keys", 2), ("Lives", 1));
         Play();
@@ -398,7 +398,7 @@ public class LevelTests : LevelSession
     }
 
     [Fact]
-    public void J16_BannerHiddenInPlayShownOnPauseAndDeathReloadedOnTheThirdShow()
+    public void BannerHiddenInPlayShownOnPauseAndDeathReloadedOnTheThirdShow()
     {
         Play();
         var banner = BannerView.last;
@@ -423,7 +423,7 @@ public class LevelTests : LevelSession
     }
 
     [Fact]
-    public void J15_LevelSoundsAndTheRunLoopFollowTheSoundSetting()
+    public void LevelSoundsAndTheRunLoopFollowTheSoundSetting()
     {
         Play();
         Assert.False(Music.info.audioSource.volume > 0 || Music.info.audioSource.isPlaying);

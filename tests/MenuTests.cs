@@ -5,7 +5,7 @@ using Xunit;
 public class MenuTests : Session
 {
     [Fact]
-    public void J1_BootMakesTheLastingObjectsOnceAndOpensTheMenu()
+    public void BootMakesTheLastingObjectsOnceAndOpensTheMenu()
     {
         Do("wait 2.5");
         Assert.Equal(1, Application.loadedLevel);
@@ -21,7 +21,7 @@ public class MenuTests : Session
     }
 
     [Fact]
-    public void J2_ButtonsSwipesAndEscapeMoveBetweenScreens()
+    public void ButtonsSwipesAndEscapeMoveBetweenScreens()
     {
         Assert.Contains("sounds: music Main music Main switch\n", Do("wait 2.5", "show"));   // the first screen comes in once
         Do("tap Settings", "wait 1");
@@ -44,7 +44,7 @@ public class MenuTests : Session
     }
 
     [Fact]
-    public void J3_LevelTilesShowProgressAndOnlyUnlockedOnesLoad()
+    public void LevelTilesShowProgressAndOnlyUnlockedOnesLoad()
     {
         Do("wait 2.5", "tap Play", "wait 1");
         Assert.Contains("Level2[lock]", Do("show"));
@@ -73,7 +73,7 @@ public class MenuTests : Session
     }
 
     [Fact]
-    public void J10_WinScreenTalliesStarsBanksCoinsThenShowsTheDiamond()
+    public void WinScreenTalliesStarsBanksCoinsThenShowsTheDiamond()
     {
         Do("wait 2.5");
         LastRun(12, 30.5f, 1, true);
@@ -107,7 +107,7 @@ public class MenuTests : Session
     }
 
     [Fact]
-    public void J11_AKeyOpensAChest()
+    public void AKeyOpensAChest()
     {
         Saved(("Keys", 1));
         Do("wait 2.5");
@@ -128,7 +128,7 @@ public class MenuTests : Session
     }
 
     [Fact]
-    public void J12_ShopBuysWearsAndTakesOffCosmeticsAndBuysConsumables()
+    public void ShopBuysWearsAndTakesOffCosmeticsAndBuysConsumables()
     {
         Saved(("Coins", 160));
         Assert.Contains("Price=$ 150", Do("wait 2.5", "tap Shop", "wait 1", "show"));
@@ -167,7 +167,7 @@ public class MenuTests : Session
     }
 
     [Fact]
-    public void J13_SettingsToggleSoundSwitchLanguageAndReset()
+    public void SettingsToggleSoundSwitchLanguageAndReset()
     {
         Saved(("BestScore", 321));
         Do("wait 2.5", "tap Settings", "wait 1");
@@ -189,7 +189,7 @@ public class MenuTests : Session
     }
 
     [Fact]
-    public void J15_MenuMusicFollowsTheMenuStateAndMenuSoundsFollowTheSetting()
+    public void MenuMusicFollowsTheMenuStateAndMenuSoundsFollowTheSetting()
     {
         var shown = Do("wait 3", "tap Settings", "show");
         Assert.Contains("music Main", shown);
@@ -206,7 +206,7 @@ public class MenuTests : Session
     }
 
     [Fact]
-    public void J17_DebugPanelChangesCoinsKeysUnlocksAndResets()
+    public void DebugPanelChangesCoinsKeysUnlocksAndResets()
     {
         Do("wait 2.5", "press F1");
         Assert.Contains("unlock Hat", Do("show"));

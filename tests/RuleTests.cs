@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules the level jobs rest on, checked in a running level.
+// The rules the level tests rest on, checked in a running level.
 public class RuleTests : LevelSession
 {
     static int Stars(float time, int coins, int treasures)
