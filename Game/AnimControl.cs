@@ -137,8 +137,8 @@ public class AnimControl : MonoBehaviour
 	{
 		// Ignored until a jump or double jump clip reaches its end, so a fall never cuts a jump
 		// short.
-		if((anim.IsPlaying(jump.name) && anim[jump.name].time < anim[jump.name].length))return;
-		if((anim.IsPlaying(doubleJump.name) && anim[doubleJump.name].time < anim[doubleJump.name].length))return;
+		if(anim.IsPlaying(jump.name) && anim[jump.name].time < anim[jump.name].length)return;
+		if(anim.IsPlaying(doubleJump.name) && anim[doubleJump.name].time < anim[doubleJump.name].length)return;
 		anim[falling.name].speed = fallingSpeed;
 		anim.CrossFade(falling.name, 0.2f);
 	}

@@ -47,7 +47,7 @@ public class ChunkDresser : MonoBehaviour
         // The distance is cut to an int for the distance bounds.
         foreach (var sc in subChunks)
         {
-            sc.Validate(((int)GameStats.info.distance));
+            sc.Validate((int)GameStats.info.distance);
         }
         StartCoroutine(DoExclude());
     }

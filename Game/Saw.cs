@@ -39,8 +39,8 @@ public class Saw : MonoBehaviour
     {
         stop = false;
         // A random start weight spreads saws across their path.
-        if (randomOffset) weight = (float)UnityEngine.Random.Range(0, 1.0f);
-        if (randomSpeed) rS = (float)UnityEngine.Random.Range(0.5f, 1.0f);
+        if (randomOffset) weight = UnityEngine.Random.Range(0, 1.0f);
+        if (randomSpeed) rS = UnityEngine.Random.Range(0.5f, 1.0f);
     }
 
     public IEnumerator MoveSaw()

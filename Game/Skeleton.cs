@@ -44,7 +44,7 @@ public class Skeleton : MonoBehaviour
         
         anim.CrossFade(walkAnim.name);
         // A random start time keeps several skeletons from walking in step.
-        anim[walkAnim.name].time = (float)UnityEngine.Random.Range(0, anim[walkAnim.name].length);
+        anim[walkAnim.name].time = UnityEngine.Random.Range(0, anim[walkAnim.name].length);
         GetComponent<Rigidbody>().isKinematic = false;
         GetComponent<Collider>().enabled = true;
         _renderer.enabled = true;
