@@ -147,18 +147,15 @@ public class HudControl : MonoBehaviour {
 	public virtual void Update () {
 		// Checkbox sprite flips between its two halves by shifting the texture offset by 0.5.
 		if (tut) {
-			var off = (tutToggle) ? 0.5f : 0;
-			var o = tutCheckbox.material.mainTextureOffset; o.x = off;
+			var o = tutCheckbox.material.mainTextureOffset; o.x = (tutToggle) ? 0.5f : 0;
 			tutCheckbox.material.mainTextureOffset = o;
 		}
 		
 		// Eases the bar toward the current energy at rate 5 per second, then clamps it to 0..1 so
 		// overshooting energy never overflows the bar.
 		if (updateEnergyBar) {
-			var xVal = Mathf.Lerp(energyBar.localScale.x, GameStats.info.energy, Time.deltaTime * 5);
-			var v = energyBar.localScale; v.x = xVal; energyBar.localScale = v;
-			var nVal = Mathf.Clamp01(energyBar.localScale.x);
-			var q = energyBar.localScale; q.x = nVal; energyBar.localScale = q;
+			var v = energyBar.localScale; v.x = Mathf.Lerp(energyBar.localScale.x, GameStats.info.energy, Time.deltaTime * 5); energyBar.localScale = v;
+			var q = energyBar.localScale; q.x = Mathf.Clamp01(energyBar.localScale.x); energyBar.localScale = q;
 		}
 		
 		coinsText.text = SetCoinsText(GameStats.info.coins);
@@ -211,8 +208,7 @@ public class HudControl : MonoBehaviour {
 	/// Example: angle 15, limit 30 gives 0.425. limit must not be zero.
 	/// </summary>
 	public virtual void Balance(float angle, bool r, int limit) {
-		float v = (r) ? Mathf.Lerp(0, 0.85f, angle/limit) : Mathf.Lerp(0, -0.85f, angle/limit);
-		var l = balance.localPosition; l.x = v; balance.localPosition = l;
+		var l = balance.localPosition; l.x = (r) ? Mathf.Lerp(0, 0.85f, angle/limit) : Mathf.Lerp(0, -0.85f, angle/limit); balance.localPosition = l;
 	}
 	
 	/// <summary>
@@ -222,11 +218,9 @@ public class HudControl : MonoBehaviour {
 	public virtual IEnumerator FadeOut (float t) {
 		fadePlane.renderer.enabled = true;
 		while (fadePlane.renderer.material.color.a < 1) {
-			var v = fadePlane.renderer.material.color.a + Time.deltaTime/t;
-			var cold = fadePlane.renderer.material.color; cold.a = v;
+			var cold = fadePlane.renderer.material.color; cold.a = fadePlane.renderer.material.color.a + Time.deltaTime/t;
 			fadePlane.renderer.material.color = cold;
-			var vv = Mathf.Clamp01(fadePlane.renderer.material.color.a);
-			var col = fadePlane.renderer.material.color; col.a = vv;
+			var col = fadePlane.renderer.material.color; col.a = Mathf.Clamp01(fadePlane.renderer.material.color.a);
 			fadePlane.renderer.material.color = col;
 			yield return null;
 		}		
@@ -237,11 +231,9 @@ public class HudControl : MonoBehaviour {
 	public virtual IEnumerator FadeIn (float t) {
 		fadePlane.renderer.enabled = true;
 		while (fadePlane.renderer.material.color.a > 0) {
-			var v = fadePlane.renderer.material.color.a - Time.deltaTime/t;
-			var cold = fadePlane.renderer.material.color; cold.a = v;
+			var cold = fadePlane.renderer.material.color; cold.a = fadePlane.renderer.material.color.a - Time.deltaTime/t;
 			fadePlane.renderer.material.color = cold;
-			var vv = Mathf.Clamp01(fadePlane.renderer.material.color.a);
-			var col = fadePlane.renderer.material.color; col.a = vv;
+			var col = fadePlane.renderer.material.color; col.a = Mathf.Clamp01(fadePlane.renderer.material.color.a);
 			fadePlane.renderer.material.color = col;
 			yield return null;
 		}
@@ -300,9 +292,8 @@ public class HudControl : MonoBehaviour {
 		for (int i = 0; i<trasures.Length; i++) {
 			tresStartScale[i] = trasures[i].localScale.x;
 			tresStartPos[i] = trasures[i].position;
-			var p = trasures[i].position.y + 5;
 			var v = trasures[i].position;
-			v.y = p;
+			v.y = trasures[i].position.y + 5;
 			trasures[i].position = v;
 		}
 	}
@@ -438,8 +429,7 @@ public class HudControl : MonoBehaviour {
 		// A zero fadeOnPause leaves the screen undimmed on pause.
 		if (fadeOnPause > 0) {
 			fadePlane.renderer.enabled = true;
-			var v = fadeOnPause;
-			var col = fadePlane.renderer.material.color; col.a = v;
+			var col = fadePlane.renderer.material.color; col.a = fadeOnPause;
 			fadePlane.renderer.material.color = col;
 		}
 	}

@@ -34,11 +34,10 @@ public class JumpPad : MonoBehaviour
     
     public void OnEnable()
     {
-        int temporary_variable = 0;
         // Each enable puts the vertical offset back to 0 so every activation starts the scroll
         // from the same place.
         Vector2 offset = tex.mainTextureOffset;
-        offset.y = temporary_variable;
+        offset.y = 0;
         tex.mainTextureOffset = offset;
     }
 

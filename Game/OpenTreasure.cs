@@ -59,8 +59,7 @@ public class OpenTreasure : MonoBehaviour {
                 numberText.text = (string.Empty + numberOfCoins);
                 MenuSounds.info.GetMoney();
             } else {
-                int i = (int)content;
-                UnlockManager.info.SetConsumables(i, 1);
+                UnlockManager.info.SetConsumables((int)content, 1);
                 image.renderer.material.mainTexture = UnlockManager.info.consumables[(int)content].image;
                 MenuSounds.info.GetCollectable();
             }

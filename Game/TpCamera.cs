@@ -168,8 +168,7 @@ public class TpCamera : MonoBehaviour
 	
 	public void BlendFov(bool i)
 	{
-		bool d = i == true ? true : false;
-		fovBlend+= (Time.deltaTime / fovBlendTime) * (d ? 1 : -1);
+		fovBlend+= (Time.deltaTime / fovBlendTime) * (i ? 1 : -1);
 		fovBlend = Mathf.Clamp(fovBlend, -fovBlendDelay, 1);
 	}
 	

@@ -31,9 +31,8 @@ public class UVScroll : MonoBehaviour
     public void OnEnable()
     {
         // Only y is reset on enable, and x keeps its scrolled value.
-        int temporary_variable = 0;
         Vector2 offset = tex.mainTextureOffset;
-        offset.y = temporary_variable;
+        offset.y = 0;
         tex.mainTextureOffset = offset;
     }
 }

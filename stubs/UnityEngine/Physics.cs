@@ -215,8 +215,7 @@ namespace UnityEngine
                 {
                     if (a == b || !(a.isTrigger || b.isTrigger) || b.transform.IsChildOf(body)) continue;
                     if (!boxes[a].Intersects(boxes[b])) continue;
-                    var bb = Body(b);
-                    if (bb != null && now.Contains((b, a))) continue;
+                    if (Body(b) != null && now.Contains((b, a))) continue;
                     now.Add((a, b));
                 }
             }
