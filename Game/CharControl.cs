@@ -813,8 +813,8 @@ public class CharControl : MonoBehaviour
             if (angle >= attr.balanceLimit)
                 grav /= 2;
             //
-            var pivot = steer + grav;
-            balancePivot.Rotate(Vector3.back * Time.deltaTime * pivot); //roll balance towards base rotation with diff as speed
+            var rollSpeed = steer + grav;
+            balancePivot.Rotate(Vector3.back * Time.deltaTime * rollSpeed); //roll balance towards base rotation with diff as speed
             //
             AnimControl.info.Balance(angle, right, attr.balanceLimit);
             HudControl.info.Balance(angle, right, attr.balanceLimit);
@@ -974,9 +974,8 @@ public class CharControl : MonoBehaviour
     public virtual IEnumerator ShrinkController(float t)
     {
         var height = controller.height;
-        var damp = controller.height / 2;
 
-        controller.height = damp;
+        controller.height = controller.height / 2;
 
         // Double jump passes 0.6 s.
         yield return new WaitForSeconds(t);

@@ -165,7 +165,7 @@ public class ChunkManager : MonoBehaviour
             i++;
         }
         var nearest = 0.0f;
-        var plus = 0;
+        var index = 0;
         i = 0;
         // Large sentinels; if no chunk is visible, index 0 is returned.
         nearest = 100000000;
@@ -174,19 +174,19 @@ public class ChunkManager : MonoBehaviour
             if (f < nearest && chunksVisible[i] != null)
             {
                 nearest = f;
-                plus = i;
+                index = i;
             }
             i++;
         }
         SyncArrays();
-        return plus;
+        return index;
     }
 
     public virtual int GetFirst()
     {
         var farthest = 0.0f;
-        int plus;
-        plus = 0;
+        int index;
+        index = 0;
         int i;
         i = 0;
         farthest = -100000000;
@@ -195,11 +195,11 @@ public class ChunkManager : MonoBehaviour
             if (f > farthest && chunksVisible[i] != null)
             {
                 farthest = f;
-                plus = i;
+                index = i;
             }
             i++;
         }
-        return plus;
+        return index;
     }
 
     [NonSerialized]

@@ -241,13 +241,13 @@ public class GameManager : MonoBehaviour
     /// Level lives are spent before stored ones, and only stored lives are saved to disk.
     /// </summary>
     public virtual void UseLive() {
-        int AD = PlayerPrefs.GetInt("Lives");
+        int storedLives = PlayerPrefs.GetInt("Lives");
 
         if (GameStats.info.lives > 0)
             GameStats.info.lives--;
         else
         {
-            PlayerPrefs.SetInt("Lives", AD - 1);
+            PlayerPrefs.SetInt("Lives", storedLives - 1);
 
             PlayerPrefs.Save();
         }

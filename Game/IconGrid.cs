@@ -39,20 +39,17 @@ public class IconGrid : MonoBehaviour {
 			Transform iconTr = ((GameObject)Instantiate(iconPrfab, transform.position, Quaternion.identity)).transform;
 			iconTr.parent = transform;
 			iconTr.localEulerAngles =rot;
-			float _2 = startPos.x + ny * spacing ;
-			Vector3 _1 = iconTr.localPosition;
-			_1.x = _2;
-			iconTr.localPosition =_1;
+			Vector3 xPos = iconTr.localPosition;
+			xPos.x = startPos.x + ny * spacing ;
+			iconTr.localPosition =xPos;
 			
-			float _4 = iconTr.localPosition.x + offsetX ;
-			Vector3 _3 = iconTr.localPosition;
-			_3.x = _4;
-			iconTr.localPosition =_3;
+			Vector3 offsetPos = iconTr.localPosition;
+			offsetPos.x = iconTr.localPosition.x + offsetX ;
+			iconTr.localPosition =offsetPos;
 			
-			float _6 = startPos.y;
-			Vector3 _5 = iconTr.localPosition;
-			_5.y = _6;
-			iconTr.localPosition =_5;
+			Vector3 yPos = iconTr.localPosition;
+			yPos.y = startPos.y;
+			iconTr.localPosition =yPos;
 			
 			iconTr.localScale = new Vector3(iconScale, iconScale,iconScale);
 

@@ -34,8 +34,7 @@ using Holoville.HOTween;
 		touchUI.enabled = MainMenu.info.currentScreen == activeState;
 		var newY = cam.position.y - TouchControl.info.velocity.y * scrollSpeed * Time.deltaTime;
 		var pos = cam.position; pos.y = newY; cam.position = pos;
-		var l = Mathf.Clamp(cam.position.y, minY, maxY);
-		var pp = cam.position; pp.y = l; cam.position = pp;
+		var clamped = cam.position; clamped.y = Mathf.Clamp(cam.position.y, minY, maxY); cam.position = clamped;
 	}
 	
 	/// <summary>
@@ -46,14 +45,12 @@ using Holoville.HOTween;
 		float t = 0;
 		while (t < autoScrollTime) {
 			if (up) {
-				var zY = cam.position.y - Time.deltaTime * autoScrollSpeed;
-				var y1 = cam.position;
-				y1.y = zY; cam.position = y1;
+				var pos = cam.position;
+				pos.y = cam.position.y - Time.deltaTime * autoScrollSpeed; cam.position = pos;
 			}
 			else {
-				var y = cam.position.y + Time.deltaTime * autoScrollSpeed;
-				var y2 = cam.position;
-				y2.y = y; cam.position = y2;
+				var pos = cam.position;
+				pos.y = cam.position.y + Time.deltaTime * autoScrollSpeed; cam.position = pos;
 			}
 			t += (Time.deltaTime / scrolltime);
 			yield return null;
@@ -67,8 +64,7 @@ using Holoville.HOTween;
 	/// Returns to the top of the list.
 	/// </summary>
 	public virtual void Reset() {
-		var y = maxY; 
-		var v = cam.position; v.y = y;
+		var v = cam.position; v.y = maxY;
 		cam.position = v;
 	}
 	
