@@ -53,11 +53,11 @@ public class DeletePrefsGUI : MonoBehaviour {
 		}
 		if (GUI.Button(new Rect(320, 180, 100, 50), "Keys +3")){
 			// Consumable slot 0 is labelled Keys on these buttons.
-			UnlockManager.info.SetConsumables(0,3);
+			UnlockManager.info.SetConsumables((int)Consumables.Keys,3);
 			MenuSounds.info.GetMoney();
 		}
 		if (GUI.Button(new Rect(320, 240, 100, 50), "Keys -3")){
-			UnlockManager.info.SetConsumables(0,- 3);
+			UnlockManager.info.SetConsumables((int)Consumables.Keys,- 3);
 			MenuSounds.info.GetMoney();
 		}
 	}

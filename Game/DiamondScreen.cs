@@ -17,8 +17,8 @@ public class DiamondScreen : MonoBehaviour {
 		MenuSounds.info.GetMoney();
 		yield return new WaitForSeconds(1);
 		// Goes to screen 5 if treasures were found last run, otherwise to the main screen.
-		if (LoadBuffer.info.lastTreasures > 0 )StartCoroutine(MainMenu.info.SwitchScreen(5, Direction.Left, Direction.Right));
-		else StartCoroutine(MainMenu.info.SwitchScreen(0, Direction.Left, Direction.Right));
+		if (LoadBuffer.info.lastTreasures > 0 )StartCoroutine(MainMenu.info.SwitchScreen((int)MenuStates.Treasures, Direction.Left, Direction.Right));
+		else StartCoroutine(MainMenu.info.SwitchScreen((int)MenuStates.Main, Direction.Left, Direction.Right));
 
 	}
 };

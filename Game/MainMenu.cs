@@ -40,7 +40,7 @@ public class MainMenu : MonoBehaviour {
 			// Escape is ignored on the win screen; on others it returns to main, and on main asks
 			// to quit.
 			if (currentScreen != MenuStates.Win) {
-				if (currentScreen != MenuStates.Main) StartCoroutine(SwitchScreen(0,Direction.Right,Direction.Left));
+				if (currentScreen != MenuStates.Main) StartCoroutine(SwitchScreen((int)MenuStates.Main,Direction.Right,Direction.Left));
 				else StartCoroutine(ConfirmBox.info.Show(ConfirmDiags.Quit, ConfirmOptions.QuitGame, ConfirmOptions.Chancel));
 			}
 		}

@@ -191,20 +191,20 @@ public class WinScreen : MonoBehaviour
 	public virtual IEnumerator  TreasureScreen (  )
 	{
 		yield return new WaitForSeconds(1.8f);
-		StartCoroutine(MainMenu.info.SwitchScreen(5, Direction.Left, Direction.Right));
+		StartCoroutine(MainMenu.info.SwitchScreen((int)MenuStates.Treasures, Direction.Left, Direction.Right));
 	}
 	
 	public virtual IEnumerator  DiamondScreen (  )
 	{
 		yield return new WaitForSeconds(1.8f);
-		StartCoroutine(MainMenu.info.SwitchScreen(2, Direction.Left, Direction.Right));
-		MainMenu.info.screens[2].SendMessage("Diamond", SendMessageOptions.DontRequireReceiver);
+		StartCoroutine(MainMenu.info.SwitchScreen((int)MenuStates.Diamond, Direction.Left, Direction.Right));
+		MainMenu.info.screens[(int)MenuStates.Diamond].SendMessage("Diamond", SendMessageOptions.DontRequireReceiver);
 	}
 	
 	public virtual IEnumerator  MainScreen (  )
 	{
 		yield return new WaitForSeconds(1.8f);
-		StartCoroutine(MainMenu.info.SwitchScreen(0, Direction.Left, Direction.Right));
+		StartCoroutine(MainMenu.info.SwitchScreen((int)MenuStates.Main, Direction.Left, Direction.Right));
 	}
 	
 	public virtual IEnumerator  SetScore ( float delay  )
