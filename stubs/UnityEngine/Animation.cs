@@ -71,7 +71,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public float weight { get; set; } = 1f;
 
-        public AnimationState() {}
 
         public float length { get { return clip != null ? clip.length : 0f; } }
 
@@ -138,7 +137,6 @@ namespace UnityEngine
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; } = WrapMode.Default;
 
-        public Animation() {}
 
         public AnimationClip clip
         {

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        public Shader() {}
         public static Shader Find(string name) { return new Shader { name = name }; }
         public static void WarmupAllShaders() {}
     }
@@ -125,20 +124,17 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer
     {
-        public MeshRenderer() {}
     }
 
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh;
-        public SkinnedMeshRenderer() {}
     }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public Texture() {}
     }
 
     public class Texture2D : Texture
@@ -208,7 +204,6 @@ namespace UnityEngine
         Vector3[] verts = new Vector3[0];
         Vector2[] uvs = new Vector2[0];
 
-        public Mesh() {}
 
         public Vector3[] vertices
         {
@@ -235,7 +230,6 @@ namespace UnityEngine
         Mesh shared;
         bool instanced;
 
-        public MeshFilter() {}
 
         public Mesh sharedMesh
         {
@@ -270,19 +264,16 @@ namespace UnityEngine
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
         public float characterSize { get; set; } = 1f;
         public int fontSize { get; set; }
-        public TextMesh() {}
     }
 
     public class GUIText : Behaviour
     {
         public string text { get; set; } = "";
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
-        public GUIText() {}
     }
 
     public class Projector : Behaviour
     {
-        public Projector() {}
     }
 
     public class ParticleSystem : Component
@@ -290,7 +281,6 @@ namespace UnityEngine
         public int emitted;
         bool playing;
 
-        public ParticleSystem() {}
         public bool isPlaying { get { return playing; } }
         public void Emit(int count) { if (count > 0) emitted += count; }
         public void Play() { playing = true; }
@@ -301,7 +291,6 @@ namespace UnityEngine
     {
         public int emitted;
 
-        public ParticleEmitter() {}
         public bool emit { get; set; }
         public void Emit() { emitted++; }
         public void Emit(int count) { if (count > 0) emitted += count; }
