@@ -136,8 +136,7 @@ public class ChunkManager : MonoBehaviour
     /// </summary>
     public virtual void SyncArrays()
     {
-        int i;
-        i = 0;
+        int i = 0;
         foreach (var g in chunks)
         {
             chunksVisible[i] = g;
@@ -157,18 +156,16 @@ public class ChunkManager : MonoBehaviour
     public virtual int OrderChunks()
     {
         xPos = new float[chunks.Length];
-        int i;
-        i = 0;
+        int i = 0;
         foreach (var g in chunks)
         {
             xPos[i] = ((Chunk)g.GetComponent(typeof(Chunk))).chunkObj.position.x;
             i++;
         }
-        var nearest = 0.0f;
         var index = 0;
         i = 0;
         // Large sentinels; if no chunk is visible, index 0 is returned.
-        nearest = 100000000;
+        float nearest = 100000000;
         foreach (var f in xPos)
         {
             if (f < nearest && chunksVisible[i] != null)
@@ -184,12 +181,9 @@ public class ChunkManager : MonoBehaviour
 
     public virtual int GetFirst()
     {
-        var farthest = 0.0f;
-        int index;
-        index = 0;
-        int i;
-        i = 0;
-        farthest = -100000000;
+        int index = 0;
+        int i = 0;
+        float farthest = -100000000;
         foreach (var f in xPos)
         {
             if (f > farthest && chunksVisible[i] != null)
